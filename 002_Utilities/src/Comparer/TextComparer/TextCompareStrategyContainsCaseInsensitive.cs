@@ -1,0 +1,28 @@
+using System;
+
+namespace Utilities.Comparer.TextComparer
+{
+    public class TextCompareStrategyContainsCaseInsensitive : ITextCompareStrategy
+    {
+        private readonly string _displayName;
+
+        public TextCompareStrategyContainsCaseInsensitive(String displayName)
+        {
+            _displayName = displayName;
+        }
+
+        public string DisplayName
+        {
+            get { return _displayName; }
+        }
+
+        public bool Compare(string searchText, string textToSearchIn)
+        {
+            if (searchText == null || textToSearchIn == null)
+            {
+                return false;
+            }
+            return textToSearchIn.ToLower().Contains(searchText.ToLower());
+        }
+    }
+}

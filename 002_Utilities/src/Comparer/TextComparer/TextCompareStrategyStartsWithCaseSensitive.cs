@@ -1,0 +1,28 @@
+using System;
+
+namespace Utilities.Comparer.TextComparer
+{
+    public class TextCompareStrategyStartsWithCaseSensitive : ITextCompareStrategy
+    {
+        private readonly string _displayName;
+
+        public TextCompareStrategyStartsWithCaseSensitive(String displayName)
+        {
+            _displayName = displayName;
+        }
+
+        public string DisplayName
+        {
+            get { return _displayName; }
+        }
+
+        public bool Compare(string searchText, string textToSearchIn)
+        {
+            if (searchText == null || textToSearchIn == null)
+            {
+                return false;
+            }
+            return searchText.StartsWith(textToSearchIn);
+        }
+    }
+}
