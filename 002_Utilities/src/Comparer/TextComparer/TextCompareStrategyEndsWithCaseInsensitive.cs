@@ -22,7 +22,7 @@ namespace Utilities.Comparer.TextComparer
             {
                 return false;
             }
-            return searchText.ToLower().EndsWith(textToSearchIn.ToLower());
+            return textToSearchIn.ToLower().EndsWith(searchText.ToLower());
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Utilities.Comparer.TextComparer
             {
                 return false;
             }
-            return searchText.EndsWith(textToSearchIn);
+            return textToSearchIn.EndsWith(searchText);
         }
     }
 }

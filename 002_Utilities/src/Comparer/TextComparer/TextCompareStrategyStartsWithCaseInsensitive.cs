@@ -22,7 +22,7 @@ namespace Utilities.Comparer.TextComparer
             {
                 return false;
             }
-            return searchText.ToLower().StartsWith(textToSearchIn.ToLower());
+            return textToSearchIn.ToLower().StartsWith(searchText.ToLower());
         }
     }
 }

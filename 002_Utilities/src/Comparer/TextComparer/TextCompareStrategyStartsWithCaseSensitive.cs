@@ -22,7 +22,7 @@ namespace Utilities.Comparer.TextComparer
             {
                 return false;
             }
-            return searchText.StartsWith(textToSearchIn);
+            return textToSearchIn.StartsWith(searchText);
         }
     }
 }

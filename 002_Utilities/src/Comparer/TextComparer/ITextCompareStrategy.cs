@@ -1,0 +1,9 @@
+namespace Utilities.Comparer.TextComparer
+{
+    public interface ITextCompareStrategy
+    {
+        string DisplayName { get; }
+
+        bool Compare(string searchText, string textToSearchIn);
+    }
+}
