@@ -86,8 +86,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             }
         }
         /// <summary>
-        /// Only group and entry creation and the three deletions set this flag; creating or
-        /// importing a storage leaves it as it is.
+        /// Creating a storage, group or entry and the three deletions set this flag; importing
+        /// leaves it as it is, since the import is saved at once.
         /// </summary>
         public Boolean HasChanges {
             get { return _hasChanges; }
@@ -318,11 +318,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
 
             return true;
         }
-        /// <summary>
-        /// Does not set HasChanges, so a storage added this way alone does not trigger the save
-        /// question on exit.
-        /// </summary>
         void RcCreateStorageExecute(object o) {
+            HasChanges = true;
             Storage gb = new Storage(StorageBezeichnung);
             _storageManager.Storages.Add(gb);
             SelectedStorage = gb;
@@ -337,11 +334,16 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         /// <summary>
-        /// All three checks run and any failure disables creation; a null or empty name fails both
-        /// the emptiness check and the minimum length of 1.
+        /// All checks run and any failure disables creation; without a selected storage creation
+        /// is disabled, and a null or empty name fails both the emptiness check and the minimum
+        /// length of 1.
         /// </summary>
         bool RcCreateGruppeCanExecute(object o) {
             Boolean canExecute = true;
+
+            if (SelectedStorage == null) {
+                canExecute = false;
+            }
 
             if (string.IsNullOrEmpty(GruppenBezeichnung)) {
                 canExecute = false;
@@ -356,8 +358,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             return canExecute;
         }
         /// <summary>
-        /// Assumes SelectedStorage and its Gruppen list are not null; when called from the keyboard
-        /// popup, the CanExecute checks are skipped.
+        /// Assumes SelectedStorage and its Gruppen list are not null; the button and the keyboard
+        /// popup call it only when RcCreateGruppeCanExecute allows it.
         /// </summary>
         void RcCreateGruppeExecute(object o) {
             HasChanges = true;
@@ -395,16 +397,15 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             return canExecute;
         }
         /// <summary>
-        /// HasChanges is set before the null check, so a failed attempt with no group still counts
-        /// as a change.
+        /// HasChanges is set after the null check, so a failed attempt with no group is no change.
         /// </summary>
         void RcCreateEintragExecute(object o) {
-            HasChanges = true;
             Eintrag eg = new Eintrag(EintragBezeichnung);
             if (SelectedGruppe == null) {
                 MessageBox.Show(App.WindowMain.GetResourceString("SelectGroupStr"));
                 return;
             }
+            HasChanges = true;
             SelectedGruppe.Einträge.Add(eg);
             SelectedEintrag = eg;
         }
@@ -540,8 +541,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
 
         #region Tastatur finished
         /// <summary>
-        /// The keyboard result is taken only on OK; the create method is then called directly,
-        /// bypassing the CanExecute checks for duplicate or empty names.
+        /// The keyboard result is taken only on OK; the item is then created only when the
+        /// CanExecute checks for empty, duplicate or too long names allow it, as for the buttons.
         /// </summary>
         private void TastaturStorage_Finished() {
             IsOpen = false;
@@ -551,7 +552,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
 
                 if (tVm != null && CurrentPopupViewModel.Result == DialogResult.OK) {
                     StorageBezeichnung = tVm.Text;
-                    RcCreateStorageExecute(null);
+                    if (RcCreateStorageCanExecute(null)) {
+                        RcCreateStorageExecute(null);
+                    }
                 }
 
                 CurrentPopupViewModel.Finished -= TastaturStorage_Finished;
@@ -569,10 +572,12 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             if (CurrentPopupViewModel != null) {
                 TastaturViewModel tVm = CurrentPopupViewModel as TastaturViewModel;
 
-                // The group is created only on OK, directly and without the CanExecute checks.
+                // The group is created only on OK, and only when the CanExecute checks allow it.
                 if (tVm != null && CurrentPopupViewModel.Result == DialogResult.OK) {
                     GruppenBezeichnung = tVm.Text;
-                    RcCreateGruppeExecute(null);
+                    if (RcCreateGruppeCanExecute(null)) {
+                        RcCreateGruppeExecute(null);
+                    }
                 }
 
                 CurrentPopupViewModel.Finished -= TastaturGruppe_Finished;
@@ -591,11 +596,13 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             if (CurrentPopupViewModel != null) {
                 TastaturViewModel tVm = CurrentPopupViewModel as TastaturViewModel;
 
-                // The entry is created only on OK, directly and without the CanExecute checks.
+                // The entry is created only on OK, and only when the CanExecute checks allow it.
                 if (tVm != null && CurrentPopupViewModel.Result == DialogResult.OK) {
                     EintragBezeichnung = tVm.Text;
 
-                    RcCreateEintragExecute(null);
+                    if (RcCreateEintragCanExecute(null)) {
+                        RcCreateEintragExecute(null);
+                    }
                 }
 
                 CurrentPopupViewModel.Finished -= TastaturEintrag_Finished;
@@ -636,8 +643,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         /// <summary>
-        /// Shared by export and by the save question from Save(); for a MessageVM only the
-        /// unsubscribe and the Close check apply, and no save happens here.
+        /// Shared by export and by the save question from Save(); the save question saves when it
+        /// is answered Yes, then the unsubscribe and the Close check apply.
         /// </summary>
         private void export_Finished() {
             IsOpen = false;
@@ -647,6 +654,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                         RcSpeichernExecute(null);
                         MessageBox.Show(App.WindowMain.GetResourceString("ExportSuccessStr"));
                     }
+                }
+                else if (CurrentPopupViewModel is MessageVM && CurrentPopupViewModel.Result == DialogResult.Yes) {
+                    RcSpeichernExecute(null);
                 }
                 CurrentPopupViewModel.Finished -= export_Finished;
                 if (CurrentPopupViewModel.Close) {
