@@ -93,7 +93,6 @@ namespace Tests
             {
                 Ziele.Add(target);
                 if (Warten) return;
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(source, target, overWrite);
                 TotalBytes = TransferedBytes = new FileInfo(target).Length;
                 CopiedBytesChanged?.Invoke(TransferedBytes);
@@ -114,6 +113,7 @@ namespace Tests
             _quelle = Path.Combine(_ordner, "quelle");
             _ziel = Path.Combine(_ordner, "ziel");
             Directory.CreateDirectory(Path.Combine(_quelle, "unter"));
+            Directory.CreateDirectory(Path.Combine(_quelle, "leer"));
             File.WriteAllText(Path.Combine(_quelle, "a.txt"), "abc");
             File.WriteAllText(Path.Combine(_quelle, "unter", "b.txt"), "defg");
         }
@@ -135,6 +135,7 @@ namespace Tests
             Assert.Equal(7, kopiert);
             Assert.Equal("abc", File.ReadAllText(Path.Combine(_ziel, "a.txt")));
             Assert.Equal("defg", File.ReadAllText(Path.Combine(_ziel, "unter", "b.txt")));
+            Assert.True(Directory.Exists(Path.Combine(_ziel, "leer")));
         }
 
         [Fact]

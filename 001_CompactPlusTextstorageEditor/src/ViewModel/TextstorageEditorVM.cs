@@ -438,17 +438,14 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         /// <summary>
-        /// Saving needs a provider, a manager, a selected storage and at least one storage; the
-        /// order of checks avoids dereferencing a null manager.
+        /// Saving needs a provider, a manager and at least one storage, but no selection, so a
+        /// deleted storage can be saved; the order of checks avoids dereferencing a null manager.
         /// </summary>
         bool RcSpeichernCanExecute(object o) {
             if (_dataProvider == null) {
                 return false;
             }
             if (StorageManager == null) {
-                return false;
-            }
-            if (SelectedStorage == null) {
                 return false;
             }
             if (StorageManager.Storages.Count == 0) {
@@ -804,8 +801,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         /// <summary>
-        /// After removal nothing is selected, which also disables saving until a storage is chosen
-        /// again.
+        /// After removal nothing is selected; saving stays possible while any storage is left.
         /// </summary>
         private void Storage_Loeschen() {
             IsOpen = false;

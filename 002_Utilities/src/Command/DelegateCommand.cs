@@ -38,11 +38,11 @@ namespace Utilities.Command
             if (CanExecuteChanged != null)
             {
                 var dispatcher = Application.Current?.Dispatcher;
-                if (dispatcher != null && dispatcher.CheckAccess())
+                if (dispatcher == null || dispatcher.CheckAccess())
                 {
                     CanExecuteChanged(this, EventArgs.Empty);
                 }
-                else if (dispatcher != null)
+                else
                 {
                     dispatcher.BeginInvoke(
                         DispatcherPriority.Normal,

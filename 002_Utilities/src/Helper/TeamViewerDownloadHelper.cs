@@ -48,6 +48,10 @@ namespace Utilities.Helper
                         break;
                     }
                 }
+                foreach (Process process in processlist)
+                {
+                    process.Dispose();
+                }
                 return handle;
             }
         }
@@ -106,9 +110,11 @@ namespace Utilities.Helper
         {
             if (TeamViewerFileExists)
             {
-                Process process = new Process();
-                process.StartInfo.FileName = _teamViewerExe;
-                process.Start();
+                using (Process process = new Process())
+                {
+                    process.StartInfo.FileName = _teamViewerExe;
+                    process.Start();
+                }
             }
         }
 
@@ -175,7 +181,12 @@ namespace Utilities.Helper
                         }
                     }
                     catch (Exception)
-                    { }
+                    {
+                        if (TeamViewerDownloadFailed != null)
+                        {
+                            TeamViewerDownloadFailed();
+                        }
+                    }
                 }
             }
             else

@@ -63,6 +63,7 @@ namespace Utilities.IO.DirectoryCopier
                 {
                     dirInfoTarget.Delete(true);
                 }
+                dirInfoTarget.Create();
 
                 //Copy all directories recursive
                 var dirSourceInfos = dirInfoSource.GetDirectories();
