@@ -8,15 +8,15 @@ namespace Utilities.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            double? divisor = null;
-            double divident;
-            double htv;
+            double? quotient = null;
+            double dividend;
+            double divisor;
 
-            if (value != null && (double.TryParse(value.ToString(), out divident) && double.TryParse(parameter.ToString(), out htv)))
+            if (value != null && (double.TryParse(value.ToString(), out dividend) && double.TryParse(parameter.ToString(), out divisor)))
             {
-                divisor = divident / htv;
+                quotient = dividend / divisor;
             }
-            return divisor;
+            return quotient;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

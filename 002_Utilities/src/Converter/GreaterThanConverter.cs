@@ -11,7 +11,7 @@ namespace Utilities.Converter
             if (value == null || parameter == null)
                 return null;
 
-            string qp = parameter.ToString();
+            string minText = parameter.ToString();
             double min;
 
             double? val = null;
@@ -34,7 +34,7 @@ namespace Utilities.Converter
                     val = d;
                 }
             }
-            if (val != null && double.TryParse(qp, NumberStyles.Number, CultureInfo.InvariantCulture, out min))
+            if (val != null && double.TryParse(minText, NumberStyles.Number, CultureInfo.InvariantCulture, out min))
             {
                 return val > min;
             }

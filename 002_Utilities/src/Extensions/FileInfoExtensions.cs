@@ -14,7 +14,7 @@ namespace Utilities.Extensions
         public static void CopyTo(this FileInfo file, FileInfo destination,
             Action<long> progressCallback)
         {
-            byte[] buffer = new byte[1024 * 1024]; // 1MB buffers
+            byte[] buffer1 = new byte[1024 * 1024]; // 1MB buffers
 
             byte[] buffer2 = new byte[1024 * 1024]; // 1MB buffers
 
@@ -34,9 +34,9 @@ namespace Utilities.Extensions
                     while (totalBytes < fileLength)
                     {
                         progressCallback(totalBytes);
-                        currentBlockSize = source.Read(useBuffer1 ? buffer : buffer2, 0, 1024*1024);
+                        currentBlockSize = source.Read(useBuffer1 ? buffer1 : buffer2, 0, 1024*1024);
                         writeTask?.Wait(); // Wait for the previous write to complete
-                        writeTask = destinationStream.WriteAsync(useBuffer1 ? buffer : buffer2, 0, currentBlockSize);
+                        writeTask = destinationStream.WriteAsync(useBuffer1 ? buffer1 : buffer2, 0, currentBlockSize);
 
                         useBuffer1 = !useBuffer1; // Switch buffers
                         totalBytes += currentBlockSize;

@@ -28,7 +28,6 @@ namespace Utilities.Helper
             {
                 result /= 1024;
             }
-            Math.Round(result, nachkommastellen);
             return result.ToString("F" + nachkommastellen);
         }
 

@@ -16,10 +16,8 @@ namespace Utilities.Imaging
             source.CopyPixels(data, stride, 0);
 
             // Create a new BitmapSource object from pixel data
-            var output = BitmapSource.Create(source.PixelWidth, source.PixelHeight, targetDpi, targetDpi,
+            return BitmapSource.Create(source.PixelWidth, source.PixelHeight, targetDpi, targetDpi,
                 source.Format, source.Palette, data, stride);
-
-            return output; // Return output
         }
     }
 }

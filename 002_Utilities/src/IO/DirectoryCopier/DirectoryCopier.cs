@@ -28,7 +28,7 @@ namespace Utilities.IO.DirectoryCopier
             }
             _fileCopier = fileCopier;
             _fileCopier.CopiedBytesChanged += _fileCopier_CopiedBytesChanged;
-            _fileCopier.Completed += fileCopierCopyFileEx_Completed;
+            _fileCopier.Completed += _fileCopier_Completed;
             _fileCopier.Canceled += _fileCopier_Canceled;
         }
         #endregion
@@ -127,7 +127,7 @@ namespace Utilities.IO.DirectoryCopier
             StartNextJob();
         }
 
-        private void fileCopierCopyFileEx_Completed()
+        private void _fileCopier_Completed()
         {
             CopiedBytesWholeFiles += _fileCopier.TotalBytes;
             CopiedBytesChanged?.Invoke(CopiedBytesWholeFiles);
