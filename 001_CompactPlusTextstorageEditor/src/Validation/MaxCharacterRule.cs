@@ -40,7 +40,7 @@ namespace CompactPlusTextstorageEditor.Validation {
         /// from the incoming value; an unknown path or null text counts as length 0.
         /// </summary>
         public override ValidationResult Validate(Object value, CultureInfo cultureInfo) {
-            int tmp = 0;
+            int textLength = 0;
 
             BindingExpression be = value as BindingExpression;
             if (be != null && be.DataItem != null) {
@@ -48,33 +48,33 @@ namespace CompactPlusTextstorageEditor.Validation {
 
                 if (dcVM != null && be.ParentBinding != null && be.ParentBinding.Path != null && be.ParentBinding.Path.Path != null) {
                     if (be.ParentBinding.Path.Path == "GruppenBezeichnung" && dcVM.GruppenBezeichnung != null) {
-                        tmp = dcVM.GruppenBezeichnung.Length;
+                        textLength = dcVM.GruppenBezeichnung.Length;
                     }
                     else if (be.ParentBinding.Path.Path == "EintragBezeichnung" && dcVM.EintragBezeichnung != null) {
-                        tmp = dcVM.EintragBezeichnung.Length;
+                        textLength = dcVM.EintragBezeichnung.Length;
                     }
                 }
             }
 
-            return CheckValidTextLength(tmp);
+            return CheckValidTextLength(textLength);
         }
 
         /// <summary>
         /// Null and empty text both count as length 0, so with Min 1 they fail.
         /// </summary>
         public ValidationResult ValidateProperty(String text, CultureInfo cultureInfo) {
-            int tmp = 0;
+            int textLength = 0;
 
             if (!string.IsNullOrEmpty(text)) {
-                tmp = text.Length;
+                textLength = text.Length;
             }
 
-            return CheckValidTextLength(tmp);
+            return CheckValidTextLength(textLength);
         }
 
-        private ValidationResult CheckValidTextLength(Int32 tmp) {
+        private ValidationResult CheckValidTextLength(Int32 textLength) {
             // Example with Min 1 and Max 20: lengths 0 and 21 fail, while 1 and 20 pass.
-            if (tmp < Min || tmp > Max) {
+            if (textLength < Min || textLength > Max) {
 
                 string s = App.WindowMain.GetResourceString("TextLengthStr");
                 s = string.Format(s, Min, Max);

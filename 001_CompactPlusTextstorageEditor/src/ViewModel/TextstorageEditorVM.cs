@@ -29,8 +29,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         Storage _selectedStorage;
         Eintrag _selectedEintrag;
         StorageManager _storageManager;
-        String _eintragBezeichung;
-        String _storageBezeichung;
+        String _eintragBezeichnung;
+        String _storageBezeichnung;
 
         //Hat irgendwas geändert
         bool _hasChanges;
@@ -153,17 +153,17 @@ namespace CompactPlusTextstorageEditor.ViewModel {
 
         public String StorageBezeichnung {
             get {
-                return _storageBezeichung;
+                return _storageBezeichnung;
             }
             set {
-                _storageBezeichung = value;
+                _storageBezeichnung = value;
                 OnPropertyChanged("StorageBezeichnung");
             }
         }
 
         public String EintragBezeichnung {
-            get { return _eintragBezeichung; }
-            set { _eintragBezeichung = value; OnPropertyChanged("EintragBezeichnung"); }
+            get { return _eintragBezeichnung; }
+            set { _eintragBezeichnung = value; OnPropertyChanged("EintragBezeichnung"); }
         }
 
         public event Action Close;
@@ -253,8 +253,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         /// handler, and that handler detaches itself, so one popup never creates two items.
         /// </summary>
         void DcOpenTastaturEintragExecute(Object o) {
-            TastaturViewModel tastatur = new TastaturViewModel("DE");
-            CurrentPopupViewModel = tastatur;
+            CurrentPopupViewModel = new TastaturViewModel("DE");
             CurrentPopupViewModel.Finished += TastaturEintrag_Finished;
             IsOpen = true;
         }
@@ -271,8 +270,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             return true;
         }
         void DcOpenTastaturGruppeExecute(Object o) {
-            TastaturViewModel tastatur = new TastaturViewModel("DE");
-            CurrentPopupViewModel = tastatur;
+            CurrentPopupViewModel = new TastaturViewModel("DE");
             CurrentPopupViewModel.Finished += TastaturGruppe_Finished;
             IsOpen = true;
         }
@@ -289,8 +287,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             return true;
         }
         void DcOpenTastaturStorageExecute(Object o) {
-            TastaturViewModel tastatur = new TastaturViewModel("DE");
-            CurrentPopupViewModel = tastatur;
+            CurrentPopupViewModel = new TastaturViewModel("DE");
             CurrentPopupViewModel.Finished += TastaturStorage_Finished;
             IsOpen = true;
         }
@@ -312,7 +309,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                 return false;
             }
             //Gibts schon ein Element?
-            if (StorageManager != null && StorageManager.Storages != null && StorageManager.Storages.Count(gb => gb.Bezeichnung == StorageBezeichnung) > 0) {
+            if (StorageManager != null && StorageManager.Storages != null && StorageManager.Storages.Count(storage => storage.Bezeichnung == StorageBezeichnung) > 0) {
                 return false;
             }
 
@@ -320,9 +317,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
         void RcCreateStorageExecute(object o) {
             HasChanges = true;
-            Storage gb = new Storage(StorageBezeichnung);
-            _storageManager.Storages.Add(gb);
-            SelectedStorage = gb;
+            Storage storage = new Storage(StorageBezeichnung);
+            _storageManager.Storages.Add(storage);
+            SelectedStorage = storage;
         }
 
         RelayCommand _rcCreateGruppe;
@@ -349,7 +346,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                 canExecute = false;
             }
             //Gibts schon ein Element?
-            if (SelectedStorage != null && SelectedStorage.Gruppen != null && SelectedStorage.Gruppen.Count(gb => gb.Bezeichnung == GruppenBezeichnung) > 0) {
+            if (SelectedStorage != null && SelectedStorage.Gruppen != null && SelectedStorage.Gruppen.Count(gruppe => gruppe.Bezeichnung == GruppenBezeichnung) > 0) {
                 canExecute = false;
             }
             if (ValidationRuleGruppe.ValidateProperty(GruppenBezeichnung, CultureInfo.CurrentUICulture).IsValid == false) {
@@ -363,9 +360,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         /// </summary>
         void RcCreateGruppeExecute(object o) {
             HasChanges = true;
-            Gruppe gb = new Gruppe(GruppenBezeichnung);
-            SelectedStorage.Gruppen.Add(gb);
-            SelectedGruppe = gb;
+            Gruppe gruppe = new Gruppe(GruppenBezeichnung);
+            SelectedStorage.Gruppen.Add(gruppe);
+            SelectedGruppe = gruppe;
         }
 
         RelayCommand _rcCreateEintrag;
@@ -387,7 +384,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             }
             else {
                 //Gibts schon ein Element?
-                if (SelectedGruppe.Einträge != null && SelectedGruppe.Einträge.Count(gb => gb.Bezeichnung == EintragBezeichnung) > 0) {
+                if (SelectedGruppe.Einträge != null && SelectedGruppe.Einträge.Count(eintrag => eintrag.Bezeichnung == EintragBezeichnung) > 0) {
                     canExecute = false;
                 }
             }
@@ -400,14 +397,14 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         /// HasChanges is set after the null check, so a failed attempt with no group is no change.
         /// </summary>
         void RcCreateEintragExecute(object o) {
-            Eintrag eg = new Eintrag(EintragBezeichnung);
+            Eintrag eintrag = new Eintrag(EintragBezeichnung);
             if (SelectedGruppe == null) {
                 MessageBox.Show(App.WindowMain.GetResourceString("SelectGroupStr"));
                 return;
             }
             HasChanges = true;
-            SelectedGruppe.Einträge.Add(eg);
-            SelectedEintrag = eg;
+            SelectedGruppe.Einträge.Add(eintrag);
+            SelectedEintrag = eintrag;
         }
 
 
@@ -472,8 +469,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             return true;
         }
         void RcImportExecute(object o) {
-            ImportVM vm = new ImportVM(_dataProvider);
-            CurrentPopupViewModel = vm;
+            CurrentPopupViewModel = new ImportVM(_dataProvider);
             CurrentPopupViewModel.Finished += import_finished;
             IsOpen = true;
         }
@@ -491,10 +487,10 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                 if (vm != null && CurrentPopupViewModel.Result == DialogResult.OK) {
                     // RootDirectory.Name of a drive is its root path, for example "E:\", so the
                     // result is "E:\TextStorage.cpp.xml".
-                    String SchadenskatalogConfig = Path.Combine(vm.SelectedDatentraeger.RootDirectory.Name, "TextStorage.cpp.xml");
-                    if (File.Exists(SchadenskatalogConfig)) {
+                    String schadenskatalogConfig = Path.Combine(vm.SelectedDatentraeger.RootDirectory.Name, "TextStorage.cpp.xml");
+                    if (File.Exists(schadenskatalogConfig)) {
 
-                        StorageManager storageManagerNew = _dataProvider.Load(SchadenskatalogConfig);
+                        StorageManager storageManagerNew = _dataProvider.Load(schadenskatalogConfig);
 
                         if (storageManagerNew != null) {
                             // Without a loaded manager a fresh one is created to receive the
@@ -633,8 +629,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                 RcSpeichernExecute(null);
             }
 
-            ExportVM vm = new ExportVM(_dataProvider);
-            CurrentPopupViewModel = vm;
+            CurrentPopupViewModel = new ExportVM(_dataProvider);
             CurrentPopupViewModel.Finished += export_Finished;
             IsOpen = true;
         }
@@ -677,9 +672,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
             if (StorageManager == null) {
                 StorageBezeichnung = "StandardSchadenskatalog";
                 StorageManager = new StorageManager();
-                Storage gb = new Storage(StorageBezeichnung);
-                StorageManager.Storages.Add(gb);
-                SelectedStorage = gb;
+                Storage storage = new Storage(StorageBezeichnung);
+                StorageManager.Storages.Add(storage);
+                SelectedStorage = storage;
                 dataProvider.Save(StorageManager);
             }
             else {
@@ -708,9 +703,7 @@ namespace CompactPlusTextstorageEditor.ViewModel {
                 string question = App.WindowMain.GetResourceString("SaveQStr");
                 string caption = App.WindowMain.GetResourceString("SaveStr");
 
-                MessageVM vm = new MessageVM(question, caption, true);
-
-                CurrentPopupViewModel = vm;
+                CurrentPopupViewModel = new MessageVM(question, caption, true);
                 CurrentPopupViewModel.Finished += export_Finished;
                 IsOpen = true;
             }
@@ -737,11 +730,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         private void _selectedEintrag_LöscheAktuellesElement() {
-            string question = App.WindowMain.GetResourceString("DeleteEntryCaptionStr");
+            string caption = App.WindowMain.GetResourceString("DeleteEntryCaptionStr");
 
-            MessageVM vm = new MessageVM(App.WindowMain.GetResourceString("DeleteEntryMsgStr"), question, true);
-
-            CurrentPopupViewModel = vm;
+            CurrentPopupViewModel = new MessageVM(App.WindowMain.GetResourceString("DeleteEntryMsgStr"), caption, true);
             CurrentPopupViewModel.Finished += Eintrag_Loeschen;
             IsOpen = true;
         }
@@ -764,11 +755,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         void _selectedGruppe_LöscheAktuellesElement() {
-            string question = App.WindowMain.GetResourceString("DeleteGroupCaptionStr");
+            string caption = App.WindowMain.GetResourceString("DeleteGroupCaptionStr");
 
-            MessageVM vm = new MessageVM(App.WindowMain.GetResourceString("DeleteGroupMsgStr"), question, true);
-
-            CurrentPopupViewModel = vm;
+            CurrentPopupViewModel = new MessageVM(App.WindowMain.GetResourceString("DeleteGroupMsgStr"), caption, true);
             CurrentPopupViewModel.Finished += Gruppe_Loeschen;
             IsOpen = true;
         }
@@ -791,11 +780,9 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         }
 
         void _selectedStorage_LöscheAktuellesElement() {
-            string question = App.WindowMain.GetResourceString("DeleteStorageCaptionStr");
+            string caption = App.WindowMain.GetResourceString("DeleteStorageCaptionStr");
 
-            MessageVM vm = new MessageVM(App.WindowMain.GetResourceString("DeleteStorageMsgStr"), question, true);
-
-            CurrentPopupViewModel = vm;
+            CurrentPopupViewModel = new MessageVM(App.WindowMain.GetResourceString("DeleteStorageMsgStr"), caption, true);
             CurrentPopupViewModel.Finished += Storage_Loeschen;
             IsOpen = true;
         }
@@ -806,9 +793,8 @@ namespace CompactPlusTextstorageEditor.ViewModel {
         private void Storage_Loeschen() {
             IsOpen = false;
 
-            if (CurrentPopupViewModel.Result == DialogResult.Yes && SelectedStorage != null) {
-
-                if (SelectedStorage != null && SelectedStorage != null) {
+            if (CurrentPopupViewModel.Result == DialogResult.Yes) {
+                if (SelectedStorage != null) {
                     HasChanges = true;
                     StorageManager.Storages.Remove(SelectedStorage);
                     SelectedStorage = null;
